@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SoundController : MonoBehaviour {
+
+	void Start () 
+    {
+	    
+	}
+	
+	void Update () 
+    {
+	
+	}
+}

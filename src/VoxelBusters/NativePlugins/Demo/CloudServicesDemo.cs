@@ -1,0 +1,15 @@
+namespace VoxelBusters.NativePlugins.Demo
+{
+	using UnityEngine;
+	using VoxelBusters.NativePlugins.Internal;
+	using VoxelBusters.Utility;
+
+	using eActionType	= DemoUIButton.eActionType;
+    
+    /// <summary>
+    /// Adds nothing to NPDisabledFeatureDemo, so all behaviour comes from the base.
+    /// </summary>
+    public class CloudServicesDemo : NPDisabledFeatureDemo
+    {
+    }
+}
