@@ -2,45 +2,73 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// Keeps a stack of back-key handlers; Escape runs only the most recently added one, and the
-/// handler itself must pop its entry or it stays on top.
-/// </summary>
-public class BackKeyController : InfinityInstance<BackKeyController>
-{
+public class BackKeyController : MonoBehaviour {
+	
+	[SerializeField]  private ExitController ExitPopup;
+	
+    public static BackKeyController Instance {get; set;}
+    
+    public bool EnabledBackbutton = true;
 
-	private List<System.Action> BackButtonPressActions = new List<System.Action>();
+    /// <summary>
+    /// Used as a stack: the newest action runs first on back, and callers pop it with
+    /// RemoveLastBackButtonAction.
+    /// </summary>
+    List<System.Action> backActionList = new List<System.Action>();
 
-	void Awake()
-	{
-		DontDestroyOnLoad (this);
-	}
+    void Awake () {
+        Instance = this;
 
-	void Update ()
-	{
-		if (Input.GetKeyDown(KeyCode.Escape))
-		{
-			if(BackButtonPressActions.Count > 0){
-				// The handler is invoked but not removed here.
-				BackButtonPressActions[BackButtonPressActions.Count-1]();
-			}
-		}
-	}
-		
-	public void AddBackButtonAction(Action _action){
-		BackButtonPressActions.Add(_action);
-	}
+        if (ExitPopup != null) {
+	        ExitPopup.init ();
+	    }
+    }
 
-	public void RemoveBackButtonAction(Action _action){
-		// Removes the first matching delegate only, so a handler added twice needs two removals.
-		if(BackButtonPressActions.Contains(_action)){
-			BackButtonPressActions.Remove(_action);
-		}
-	}
+    void Update () {
+        if (Application.platform == RuntimePlatform.Android ||
+	            Application.platform == RuntimePlatform.OSXEditor) {
+	   		// GetKey is true every frame the key is held, so the half-second lockout below keeps
+	   		// one press from firing many actions.
+	   		if (Input.GetKey (KeyCode.Escape) || Input.GetKey (KeyCode.Backspace)) {
+                if (EnabledBackbutton) {
+                    // With nothing stacked, back opens the exit popup when one is assigned.
+                    if (backActionList.Count <= 0) {
+                        if (ExitPopup != null) {
+                            ExitPopup.open ();
+                        }
+                    } else {
+                        playBackButtonAction ();
+                    }
 
-	public void RemoveLastBackButtonAction(){
-		if(BackButtonPressActions.Count > 0){
-			BackButtonPressActions.RemoveAt(BackButtonPressActions.Count-1);
-		}
-	}
+                    EnabledBackbutton = false;
+                    LeanTween.delayedCall(0.5f, () => {
+                        EnabledBackbutton = true;
+                    });
+                }
+            }
+	    }
+    }
+    
+    public void AddBackButtonAction (System.Action uAction) {
+        backActionList.Add (uAction);
+    }
+    
+    private void playBackButtonAction () {
+        // Runs the top action without removing it; the action or its caller must pop it or the
+        // same action runs on every press.
+        if (backActionList [backActionList.Count - 1] != null) {
+            backActionList [backActionList.Count - 1] ();
+        }
+    }
+    
+    public void RemoveBackButtonAction (System.Action uAction) {
+        // Removes the first matching delegate only, so a handler added twice needs two removals.
+        backActionList.Remove (uAction);
+    }
+
+    public void RemoveLastBackButtonAction () {
+        if (backActionList.Count > 0) {
+            backActionList.RemoveAt(backActionList.Count - 1);
+        }
+    }
 }

@@ -1,7 +1,6 @@
 using GPGSUtil;
 using DrariTix.Exam.Ranking;
 using System.Collections.Generic;
-using Boomlagoon.JSON;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -1,5 +1,3 @@
-using Calnera.Localization;
-using QzQuiz.Common;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;

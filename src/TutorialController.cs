@@ -1,9 +1,7 @@
-using Calnera.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Analytics;
 using System.Collections.Generic;
-using AssemblyCSharp;
 
 
 /// <summary>

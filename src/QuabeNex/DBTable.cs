@@ -6,8 +6,6 @@ using System.Security.Cryptography;
 using UnityEngine;
 
 using TaldaRix;
-using DorteviaUI;
-using GraphDog;
 
 namespace QuabeNex
 {

@@ -1,8 +1,6 @@
 using System;
 
 using TaldaRix;
-using DorteviaUI;
-using GraphDog;
 
 namespace QuabeNex{
 public class DBValue{

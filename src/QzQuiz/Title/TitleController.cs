@@ -1,10 +1,7 @@
-using Calnera.Localization;
-using QzQuiz.Common;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Analytics;
-using Aio.Localization;
 
 namespace QzQuiz.Title
 {

@@ -1,0 +1,119 @@
+// Parts that several scenes hold: sounds, the common popup, the back key with its exit popup, the
+// ads with the house-ad popup, the fan-page popup and the coin notice.
+using DrariTix.NotifyCoin;
+using LocalAds;
+using UnityEngine;
+using UnityEngine.UI;
+using static Player.Kit;
+
+namespace Player
+{
+	public static class Parts
+	{
+		public static SoundHolder Sound(GameObject parent)
+		{
+			var sound = Make<SoundHolder>("Sound", parent);
+			foreach (var name in new[] { "Laugh", "Fright", "Button", "Bgm", "Levelup", "GachaCoinSet", "GachaCoinTurn", "GachaLight", "GachaBall" })
+				Set(sound, name, Make<AudioSource>(name, sound.gameObject));
+			return sound;
+		}
+
+		/// <summary>Built hidden; the scene's controller calls Init where it has one.</summary>
+		public static CommonPopupController CommonPopup(GameObject parent)
+		{
+			var popup = Make<CommonPopupController>("CommonPopup", parent, false);
+			return Set(popup,
+				"messageText", Label("Message", popup.gameObject),
+				"yesButton", Btn("예", popup.gameObject, popup, "OnClickedYes"),
+				"closeButton", Btn("닫기", popup.gameObject, popup, "OnClickedClose"));
+		}
+
+		/// <summary>The back key; with nothing stacked it opens the given exit popup.</summary>
+		public static BackKeyController BackKey(GameObject parent, ExitController exitPopup = null)
+		{
+			return Set(Make<BackKeyController>("BackKey", parent), "ExitPopup", exitPopup);
+		}
+
+		/// <summary>A house ad: the server list's banner and message, or the built-in animated ad.</summary>
+		public static LocalAdsController LocalAds(GameObject parent)
+		{
+			var ads = Make<LocalAdsController>("LocalAds", parent);
+			var holder = Make<LocalAdsHolder>("Banner", ads.gameObject, false);
+			Set(holder, "BannerImages", Img("BannerImage", holder.gameObject), "MentText", Label("Ment", holder.gameObject));
+			var finish = Make<FinishAdsInfinityDuals>("FinishAds", ads.gameObject, false);
+			Set(finish, "_screenShot", Img("ScreenShot", finish.gameObject),
+				"_sprite", new[] { new Sprite { name = "screenshot1" }, new Sprite { name = "screenshot2" }, new Sprite { name = "screenshot3" } });
+			Btn("골프게임 받기", finish.gameObject, finish, "MoveToStore", "exit");
+			return Set(ads, "holder", holder, "finishAds", finish);
+		}
+
+		/// <summary>The exit popup, built hidden: exit, title, game info, close.</summary>
+		public static ExitController Exit(GameObject parent)
+		{
+			var exit = Make<ExitController>("ExitPopup", parent, false);
+			var layer = Obj("ExitLayer", exit.gameObject);
+			var dance = Label("FinishDance", exit.gameObject, "(김부장의 작별 춤)").gameObject;
+			dance.SetActive(false);
+			Set(exit, "_azText", Label("AzText", layer),
+				"localAds", LocalAds(layer),
+				"_finishAdsLayer", Obj("FinishAdsLayer", layer),
+				"_gameButton", Btn("게임정보", layer, exit, "OnClickedGameInfoButton").gameObject,
+				"_exitLayer", layer,
+				"_finishDance", dance);
+			Btn("종료", layer, exit, "OnClickedExitButton");
+			Btn("타이틀", layer, exit, "OnClickedTitleButton");
+			Btn("닫기", layer, exit, "OnClickedCloseButton");
+			return exit;
+		}
+
+		/// <summary>The game scenes' back-to-main popup, which leads to the exit popup.</summary>
+		public static BackToMainController BackToMain(GameObject parent, ExitController exitPopup)
+		{
+			var popup = Make<BackToMainController>("BackToMainPopup", parent, false);
+			Label("Message", popup.gameObject, "메인으로 가겠는가?");
+			Btn("메인으로", popup.gameObject, popup, "OnClickedTitleButton");
+			Btn("게임 종료", popup.gameObject, popup, "OnClickedExitButton");
+			Btn("닫기", popup.gameObject, popup, "OnClickedCloseButton");
+			return Set(popup, "ExitPopup", exitPopup);
+		}
+
+		/// <summary>AdsController with its house-ad popup (countdown, close, game info).</summary>
+		public static AdsController Ads(GameObject parent)
+		{
+			var ads = Make<AdsController>("Ads", parent);
+			var popup = Make<LocalAdsPopupController>("LocalAdsPopup", parent, false);
+			Set(popup, "bossMessageText", Label("BossMessage", popup.gameObject, "잠깐 광고 보고 가시게!"),
+				"localAds", LocalAds(popup.gameObject),
+				"countText", Label("Count", popup.gameObject),
+				"closeButton", Btn("닫기", popup.gameObject, popup, "OnClickedCloseButton"),
+				"gameInfoButton", Btn("게임정보", popup.gameObject, popup, "OnClickedGameInfoButton"));
+			return Set(ads, "localAds", popup);
+		}
+
+		/// <summary>Back key, exit popup and, in a game scene, the back-to-main popup before it.</summary>
+		public static BackKeyController Exits(GameObject parent, bool gameScene)
+		{
+			var exit = Exit(parent);
+			return BackKey(parent, gameScene ? BackToMain(parent, exit) : exit);
+		}
+
+		/// <summary>The fan-page popup: Facebook, Twitter, other games, close.</summary>
+		public static telnenorController Telnenor(GameObject parent)
+		{
+			var popup = Make<telnenorController>("FanPagePopup", parent, false);
+			Label("Message", popup.gameObject, "아재들 모여라!");
+			Btn("페이스북", popup.gameObject, popup, "openFacebookPage");
+			Btn("트위터", popup.gameObject, popup, "openTwitterPage");
+			Btn("다른 게임", popup.gameObject, popup, "openOtherGame");
+			Btn("닫기", popup.gameObject, popup, "close");
+			return popup;
+		}
+
+		public static NotifyCoinController CoinNotice(GameObject parent)
+		{
+			var notice = Make<NotifyCoinController>("CoinNotice", parent);
+			Label("Text", notice.gameObject, "코인 변화!");
+			return notice;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Poses of the stage characters.
+/// </summary>
+public enum AzState
+{
+	normal,
+	success,
+	hint,
+	fail,
+	scream
+}

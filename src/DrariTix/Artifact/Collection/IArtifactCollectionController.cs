@@ -1,0 +1,8 @@
+namespace DrariTix.Artifact.Collection
+{
+	public interface IArtifactCollectionController
+	{
+		void Open();
+		void Close();
+	}
+}

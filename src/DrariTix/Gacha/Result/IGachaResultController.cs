@@ -1,0 +1,8 @@
+namespace DrariTix.Gacha.Result
+{
+	public interface IGachaResultController
+	{
+		void Open(int _artifactNo);
+		void Close();
+	}
+}

@@ -1,0 +1,8 @@
+public interface IGraphDogModel
+{
+	void clearData();
+	string getMemberID();
+	string getLoginToken();
+	void setLoginToken(string tLoginToken);
+	void setMemberID(string tMemberID);
+}

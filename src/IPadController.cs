@@ -1,0 +1,6 @@
+public interface IPadController
+{
+	bool IsEnabledTouch { set; }
+	void SetEnabledBoard(BottomLayer tType);
+	ResultBoardController GetResultBoard();
+}

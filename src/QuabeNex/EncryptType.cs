@@ -1,0 +1,10 @@
+namespace QuabeNex
+{
+	public enum EncryptType
+	{
+		NONE,
+		INT,
+		DOUBLE,
+		JSON
+	}
+}
