@@ -36,7 +36,9 @@ namespace Player
 			foreach (var go in visible())
 			{
 				var button = go.GetComponent<Button>();
-				if (button != null) lines.Add(button.enabled && button.interactable ? "[" + labelOf(button) + "]" : "(" + labelOf(button) + ")");
+				var image = go.GetComponent<Image>();
+				var grey = image != null && image.color.r < 0.5f ? " 회색" : "";
+				if (button != null) lines.Add(button.enabled && button.interactable ? "[" + labelOf(button) + grey + "]" : "(" + labelOf(button) + ")");
 				var text = go.GetComponent<Text>();
 				if (text != null && text.text != "" && (go.transform.parent == null || go.transform.parent.GetComponent<Button>() == null))
 					lines.Add(text.text.Replace("\n", " / "));

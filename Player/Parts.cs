@@ -34,12 +34,13 @@ namespace Player
 			return Set(Make<BackKeyController>("BackKey", parent), "ExitPopup", exitPopup);
 		}
 
-		/// <summary>A house ad: the server list's banner and message, or the built-in animated ad.</summary>
-		public static LocalAdsController LocalAds(GameObject parent)
+		/// <summary>A house ad: the server list's banner and message, or (builtIn, the exit popup's) the animated built-in ad.</summary>
+		public static LocalAdsController LocalAds(GameObject parent, bool builtIn)
 		{
 			var ads = Make<LocalAdsController>("LocalAds", parent);
 			var holder = Make<LocalAdsHolder>("Banner", ads.gameObject, false);
 			Set(holder, "BannerImages", Img("BannerImage", holder.gameObject), "MentText", Label("Ment", holder.gameObject));
+			if (!builtIn) return Set(ads, "holder", holder);
 			var finish = Make<FinishAdsInfinityDuals>("FinishAds", ads.gameObject, false);
 			Set(finish, "_screenShot", Img("ScreenShot", finish.gameObject),
 				"_sprite", new[] { new Sprite { name = "screenshot1" }, new Sprite { name = "screenshot2" }, new Sprite { name = "screenshot3" } });
@@ -54,9 +55,10 @@ namespace Player
 			var layer = Obj("ExitLayer", exit.gameObject);
 			var dance = Label("FinishDance", exit.gameObject, "(김부장의 작별 춤)").gameObject;
 			dance.SetActive(false);
+			var adsLayer = Obj("FinishAdsLayer", layer);
 			Set(exit, "_azText", Label("AzText", layer),
-				"localAds", LocalAds(layer),
-				"_finishAdsLayer", Obj("FinishAdsLayer", layer),
+				"localAds", LocalAds(adsLayer, true),
+				"_finishAdsLayer", adsLayer,
 				"_gameButton", Btn("게임정보", layer, exit, "OnClickedGameInfoButton").gameObject,
 				"_exitLayer", layer,
 				"_finishDance", dance);
@@ -83,7 +85,7 @@ namespace Player
 			var ads = Make<AdsController>("Ads", parent);
 			var popup = Make<LocalAdsPopupController>("LocalAdsPopup", parent, false);
 			Set(popup, "bossMessageText", Label("BossMessage", popup.gameObject, "잠깐 광고 보고 가시게!"),
-				"localAds", LocalAds(popup.gameObject),
+				"localAds", LocalAds(popup.gameObject, false),
 				"countText", Label("Count", popup.gameObject),
 				"closeButton", Btn("닫기", popup.gameObject, popup, "OnClickedCloseButton"),
 				"gameInfoButton", Btn("게임정보", popup.gameObject, popup, "OnClickedGameInfoButton"));

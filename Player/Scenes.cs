@@ -22,11 +22,16 @@ namespace Player
 			Host.SceneBuilders["Delivery"] = DeliveryScene.Build;
 		}
 
-		/// <summary>After Splash has started, the device hands the launching notification to the game.</summary>
+		/// <summary>
+		/// After Splash has started, the device hands the launching notification to the game; a
+		/// frame then loads the scene it leads to, so that its Start runs before the first screen.
+		/// </summary>
 		public static void Launch()
 		{
 			var pending = NPBinding.NotificationService.Pending();
-			if (LaunchByNotification && pending.Count > 0) Host.Guard(() => NPBinding.NotificationService.LaunchWith(pending.First()));
+			if (!LaunchByNotification || pending.Count == 0) return;
+			Host.Guard(() => NPBinding.NotificationService.LaunchWith(pending.First()));
+			Game.Run(1);
 		}
 	}
 }

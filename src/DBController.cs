@@ -3,6 +3,7 @@ using TaldaRix;
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Linq;
 
 public class DBController 
 {
@@ -448,9 +449,8 @@ public class DBController
 
         UnityEngine.Random.InitState(System.DateTime.UtcNow.Millisecond);
 
-        // The comparer returns random answers to shuffle the list; the order is not uniform, and
-        // List.Sort may throw for an inconsistent comparer.
-        ExamQuizList.Sort((x, y) => UnityEngine.Random.Range(1, 10) > 5 ? -1 : 1);
+        // Shuffled by a random key per quiz.
+        ExamQuizList = ExamQuizList.OrderBy(x => UnityEngine.Random.value).ToList();
 
         SetCurrentQuizIndex(ExamQuizList[0]);
     }
@@ -620,7 +620,7 @@ public class DBController
             return 0; 
         }
         // Weighted draw over gachaRate: point p in [0, total) selects the first item whose running
-        // sum is at least p. For example, rates 5 and 5 give sums 5 and 10, and p from 0 to 5
+        // sum is greater than p. For example, rates 5 and 5 give sums 5 and 10, and p from 0 to 4
         // picks the first item. If the table is empty or every rate is 0, the fallback number from
         // 1 to 89 is used.
         int rateMax = 0; 
@@ -636,7 +636,7 @@ public class DBController
         for (int i = 0; i < artifactDB.getSize(); i++)
         {
             rateMax += artifactDB[i]["gachaRate"].AsInt;
-            if (rateMax >= gachaPoint)
+            if (rateMax > gachaPoint)
             {
                 bingoNo = artifactDB[i]["no"].AsInt;
                 break;

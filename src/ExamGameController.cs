@@ -281,6 +281,8 @@ public class ExamGameController : MonoBehaviour, IGameController
         #region Win At Last
         if (DBController.IsLastExamQuiz())
         {
+            // The last quiz is answered too, so the bonus stars count it.
+            DBController.CurrentExamQuizOrder++;
             finishQuiz();
         }
         #endregion // Win At Last

@@ -22,9 +22,12 @@ public class LocalAdsPopupController : MonoBehaviour
 	/// </summary>
 	DateTime		_lastPlayTime = DateTime.Now.AddDays(-1);
 
+	bool			_wasTimeCheck;
+
 	public void open (Action _onClosedCallback, int _time = 10)
 	{
 		// Pauses the game timer while the popup blocks play; close restores it.
+		_wasTimeCheck = TimeController.Instance.IsTimeCheck;
 		TimeController.Instance.IsTimeCheck = false;
 
 		gameObject.SetActive(true);
@@ -50,7 +53,7 @@ public class LocalAdsPopupController : MonoBehaviour
 		_lastPlayTime = DateTime.Now;
  
 		localAds.HideBanner();
-		TimeController.Instance.IsTimeCheck = true;
+		TimeController.Instance.IsTimeCheck = _wasTimeCheck;
 
 		gameObject.SetActive(false);
 		onClosedCallback();

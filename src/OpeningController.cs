@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class OpeningController : MonoBehaviour {
 
@@ -78,6 +79,8 @@ public class OpeningController : MonoBehaviour {
         logOpening(1);
 
         this.gameObject.SetActive(false);
+
+        SceneManager.LoadScene("Title");
     }
 
     void logOpening(int _step, string _mode = "view")

@@ -124,7 +124,7 @@ public class StudyGameController : MonoBehaviour,IGameController
 		Pad.Keyboard.ResetButtons(tAnswer + tReferenceLetter);
 		uStageController.setAnswer(string.Empty);
 		
-		// The time field is stored in minutes; the bar works in seconds, so 2 becomes 120.
+		// The time field is in seconds; the bar drops 60 units a second, so 60 becomes 3600.
 		TimeController.Instance.SetTimeBarMax(DBController.GetCurrentQuizInfo()["time"].AsInt*60);
 		// A saved time (zero or more) is used once, for the first quiz after the scene loads, then
 		// cleared to -1 so later quizzes start full.
@@ -197,7 +197,7 @@ public class StudyGameController : MonoBehaviour,IGameController
 		CommonPopup.OnClickedYesAction = delegate() {
 			SceneManager.LoadScene("Title");
 		};
-		CommonPopup.Open ("메인화면으로 이동하시겠습니까?");
+		CommonPopup.Open ("메인화면으로 이동하시겠습니까?", false);
 	}
 
 	private void deleteAnswer()

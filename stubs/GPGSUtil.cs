@@ -23,7 +23,7 @@ namespace GPGSUtil
 
 		public void ReportScore(long score, string leaderboardId)
 		{
-			File.AppendAllText(file, leaderboardId + "\t" + score + "\t" + DateTime.Now.ToString("yyyy-MM-dd HH:mm") + Environment.NewLine);
+			File.AppendAllText(file, leaderboardId + "\t" + score + Environment.NewLine);
 		}
 
 		/// <summary>The leaderboard's scores reported on this machine, best first.</summary>

@@ -1,5 +1,6 @@
-// Stand-in for the AdMob plug-in (GoogleMobileAds.Api): an ad loads at LoadAd unless the ad
-// service has no fill; Show prints which ad shows and raises its closing event.
+// Stand-in for the AdMob plug-in (GoogleMobileAds.Api): an ad loads at LoadAd, raising its loaded
+// event, unless the ad service has no fill; Show prints which ad shows, and a full-screen ad then
+// raises its closing event (the rewarded one its reward first) and loads again only at the next LoadAd.
 using System;
 using UnityEngine;
 
@@ -19,9 +20,9 @@ namespace GoogleMobileAds.Api
 		public AdSize(int width, int height) { }
 	}
 
-	public enum AdPosition { Top, Bottom }
+	public enum AdPosition { Top }
 
-	public class Reward : EventArgs { public string Type; public double Amount; }
+	public class Reward : EventArgs { }
 
 	public abstract class AdBase
 	{
@@ -85,7 +86,7 @@ namespace GoogleMobileAds.Api
 			if (!loaded) return;
 			loaded = false;
 			Host.Say("[광고] " + kind);
-			if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "coin", Amount = 1 });
+			if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
 			close();
 		}
 	}

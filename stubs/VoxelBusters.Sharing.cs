@@ -1,5 +1,5 @@
 // Stand-in for the VoxelBusters share sheet (the device's): prints what is shared and reports the
-// sheet closed.
+// sheet finished (closed).
 using UnityEngine;
 
 namespace VoxelBusters.NativePlugins
@@ -17,6 +17,4 @@ namespace VoxelBusters.NativePlugins
 			onCompletion(eShareResult.CLOSED);
 		}
 	}
-
-	
 }

@@ -31,7 +31,8 @@ public abstract class PlayTest : IDisposable
 		Host.Printed.Clear();
 		GoogleMobileAds.Api.MobileAds.NoFill = false;
 		Player.Scenes.LaunchByNotification = false;
-		foreach (var t in new[] { typeof(DBController), typeof(QzQuiz.Title.TitleController), typeof(DrariTix.Catoon.CatoonController), typeof(DeliveryController), typeof(AdsController), typeof(LocalAds.Manager) })
+		typeof(Host).GetField("quitRequested", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		foreach (var t in new[] { typeof(DBController), typeof(QzQuiz.Title.TitleController), typeof(DrariTix.Catoon.CatoonController), typeof(DeliveryController), typeof(AdsController), typeof(LocalAds.Manager), typeof(GoogleMobileAds.Api.RewardBasedVideoAd) })
 			if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
 	}
 

@@ -8,7 +8,7 @@ namespace LocalAds {
         [SerializeField] LocalAdsHolder holder;
         [SerializeField] FinishAdsInfinityDuals finishAds;
 
-        public IFinishAds FinishAds {
+        IFinishAds FinishAds {
             get { return finishAds; }
         }
 

@@ -14,11 +14,10 @@ namespace LocalAds {
             public LocalAdsResourceModel Banner = new LocalAdsResourceModel ();
         }
 
-        static Manager instance;
+        static Manager instance = new Manager ();
         public List<Ad> Ads = new List<Ad> ();
 
         public static Manager GetInstance () {
-            if (instance == null) instance = new Manager ();
             return instance;
         }
 

@@ -9,32 +9,21 @@ namespace QuabeNex
 	public class DBManager
 	{
 
-		// AES-256 key for encrypted tables: exactly 32 ASCII characters, so 32 bytes in UTF-8.
-		private const string ENCRYPT_KEY = "HaneulSup.QzAjae#Quiz!Db2016@Key";
-		// XOR key for EncryptType.INT values kept in memory.
+		// AES-256 key of the encrypted tables: 32 characters, 32 bytes.
+		private const string ENCRYPT_KEY = "AjaeQuiz.LocalSave#Tables!2016@K";
+		// XOR key of EncryptType.INT values.
 		private const int MEMORY_INT_ENCRYPT_KEY = 0x2A5C3E91;
 
 		private static DBManager _instance = null;
 
 		public Dictionary<string, DBTable> tables {get; private set;}
 
-		private string _checkKey;
-		private List<SyncData> _syncList;
-
-		private class SyncData
-		{
-			public string tableName;
-			public string api;
-			public TaldaRix.JSONValue param;
-			public GraphDog.GraphDogDelegate callback;
-			public bool withCommits;
-		}
+		private string _checkKey = string.Empty;
+		private GraphDog.CommandsInfo _syncCommands = new GraphDog.CommandsInfo();
 
 		public DBManager()
 		{
 			tables = new Dictionary<string, DBTable>();
-			_checkKey = string.Empty;
-			_syncList = new List<SyncData>();
 		}
 
 		public static DBManager instance
@@ -49,9 +38,6 @@ namespace QuabeNex
 			}
 		}
 
-		/// <summary>
-		/// Creates a named table and registers it, replacing a table already registered under that name.
-		/// </summary>
 		public static DBTable createTable(string tName)
 		{
 			DBTable newTable = new DBTable();
@@ -60,17 +46,11 @@ namespace QuabeNex
 			return newTable;
 		}
 
-		/// <summary>
-		/// Returns null when no table has that name.
-		/// </summary>
 		public static DBTable getTable(string tName)
 		{
-			DBTable retTable;
-			if (instance.tables.TryGetValue(tName, out retTable))
-			{
-				return retTable;
-			}
-			return null;
+			DBTable retTable = null;
+			instance.tables.TryGetValue(tName, out retTable);
+			return retTable;
 		}
 
 		public static void setCheckKey(string tCheckKey)
@@ -94,76 +74,34 @@ namespace QuabeNex
 		}
 
 		/// <summary>
-		/// Queues one api call for the next syncServer. The param is copied; with tWithCommits the
-		/// table's current commitList goes along under "commits".
+		/// Queues one command for the next syncServer; with tWithCommits its param carries the table's commitList under "commits".
 		/// </summary>
 		public static void addSyncServer(string tTableName, string tApi, TaldaRix.JSONValue tParam, GraphDog.GraphDogDelegate tCallback, bool tWithCommits)
 		{
-			TaldaRix.JSONValue sendParam;
-			if (tParam == null)
-			{
-				sendParam = new TaldaRix.JSONValue(JSONValueType.Dict);
-			}
-			else
-			{
-				sendParam = tParam.copy();
-			}
-
+			TaldaRix.JSONValue sendParam = (tParam == null) ? new TaldaRix.JSONValue(JSONValueType.Dict) : tParam.copy();
 			if (tWithCommits)
 			{
-				DBTable table = getTable(tTableName);
-				if (table != null)
-				{
-					sendParam["commits"] = table.commitList.copy();
-				}
+				sendParam["commits"] = getTable(tTableName).commitList;
 			}
-
-			SyncData newSync = new SyncData();
-			newSync.tableName = tTableName;
-			newSync.api = tApi;
-			newSync.param = sendParam;
-			newSync.callback = tCallback;
-			newSync.withCommits = tWithCommits;
-			instance._syncList.Add(newSync);
+			DBTable table = getTable(tTableName);
+			instance._syncCommands.AddCommand(new GraphDog.CommandParam(tApi, sendParam, delegate(TaldaRix.JSONValue tResult)
+			{
+				// On success the table's commits are discarded.
+				if (tWithCommits && GraphDog.isSuccess(tResult))
+				{
+					table.discard();
+				}
+				return tCallback == null || tCallback(tResult);
+			}));
 		}
 
 		/// <summary>
-		/// Sends everything queued as one command set and empties the queue. A successful reply to an
-		/// item that carried commits discards that table's commits.
+		/// Sends the queued commands through GraphDog as one request.
 		/// </summary>
 		public static void syncServer()
 		{
-			if (instance._syncList.Count == 0)
-			{
-				return;
-			}
-
-			List<SyncData> sendList = new List<SyncData>(instance._syncList);
-			instance._syncList.Clear();
-
-			GraphDog.CommandsInfo cInfo = new GraphDog.CommandsInfo();
-			foreach (SyncData sync in sendList)
-			{
-				SyncData tSync = sync;
-				cInfo.AddCommand(new GraphDog.CommandParam(tSync.api, tSync.param, delegate(TaldaRix.JSONValue tResult)
-				{
-					if (tSync.withCommits && tResult != null && GraphDog.isSuccess(tResult))
-					{
-						DBTable table = getTable(tSync.tableName);
-						if (table != null)
-						{
-							table.discard();
-						}
-					}
-
-					if (tSync.callback != null)
-					{
-						return tSync.callback(tResult);
-					}
-					return true;
-				}));
-			}
-
+			GraphDog.CommandsInfo cInfo = instance._syncCommands;
+			instance._syncCommands = new GraphDog.CommandsInfo();
 			GraphDog.Instance.command(cInfo);
 		}
 

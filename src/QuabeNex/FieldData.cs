@@ -18,7 +18,6 @@ namespace QuabeNex
 			name = tName;
 			encryptType = tEncryptType;
 			defaultValue = tDefaultValue;
-			isPrimaryKey = false;
 		}
 
 	}
@@ -26,8 +25,7 @@ namespace QuabeNex
 	public class KeyFieldData : FieldData
 	{
 
-		public KeyFieldData(string tName, EncryptType tEncryptType, TaldaRix.JSONValue tDefaultValue)
-			: base(tName, tEncryptType, tDefaultValue)
+		public KeyFieldData(string tName, EncryptType tEncryptType, TaldaRix.JSONValue tDefaultValue) : base(tName, tEncryptType, tDefaultValue)
 		{
 			isPrimaryKey = true;
 		}

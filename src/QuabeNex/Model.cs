@@ -16,23 +16,13 @@ namespace QuabeNex
 			_managedColumns[tName] = tVariable;
 		}
 
-		/// <summary>
-		/// Sets each managed column's variable from the key of the same name in tDict. Columns the
-		/// dict lacks keep their values.
-		/// </summary>
 		public void SetByJson(TaldaRix.JSONValue tDict)
 		{
-			if (tDict == null)
-			{
-				return;
-			}
-
-			tDict.stringToObject();
 			foreach (KeyValuePair<string, IVariable> pair in _managedColumns)
 			{
 				if (tDict.hasKey(pair.Key))
 				{
-					pair.Value.SetByJson(tDict.AsDictionary[pair.Key]);
+					pair.Value.SetByJson(tDict[pair.Key]);
 				}
 			}
 		}

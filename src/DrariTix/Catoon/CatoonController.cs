@@ -92,6 +92,7 @@ namespace DrariTix.Catoon{
 		public static bool OpenCatoon(){
 
 			int _quizNo = DBController.GetLastQuizIndex ();
+			if (_quizNo >= DBController.quizDB.getSize ()) return false;
 			QuabeNex.DBRow _quizRow = DBController.quizDB [_quizNo];
 
 			for (int i = 0; i < DBController.catoonDB.getSize (); i++) {

@@ -13,21 +13,9 @@ namespace QuabeNex.Variable
 			Value = tValue;
 		}
 
-		/// <summary>
-		/// A null node leaves the value as it is. Parsed JSON null arrives as the text "null".
-		/// </summary>
 		public void SetByJson(TaldaRix.JSONValue tValue)
 		{
-			if (tValue == null)
-			{
-				return;
-			}
 			Value = tValue.AsString;
-		}
-
-		public override string ToString()
-		{
-			return Value;
 		}
 
 	}
