@@ -96,8 +96,8 @@ namespace Player
 			Btn("팬페이지", ending.gameObject, ending, "OnClickedTelnenor");
 			Btn("메인으로", ending.gameObject, ending, "OnClickedMain");
 
-			var review = Review(go);
-			var alarm = Alarm(go);
+			var review = Parts.Review(go);
+			var alarm = Parts.Alarm(go, null);
 			Set(pad, "Hint", hint, "Share", share, "Fail", fail, "Ending", ending, "Result", Result(go, sound, telnenor, review, alarm));
 			// The popups are drawn over the boards.
 			foreach (var popup in new Component[] { telnenor, review, alarm }) popup.transform.SetAsLastSibling();
@@ -172,36 +172,6 @@ namespace Player
 				"classBar", Make<Slider>("ClassBar", gradeLayer),
 				"uButtonLayer", buttons,
 				"TelnenorPopup", telnenor, "ReviewPopup", review, "AlarmPopup", alarm, "Sound", sound);
-		}
-
-		static ReviewController Review(GameObject parent)
-		{
-			var review = Make<ReviewController>("ReviewPopup", parent, false);
-			Label("Message", review.gameObject, "재밌었다면 리뷰 한 줄 부탁하네!");
-			Btn("리뷰하기", review.gameObject, review, "review");
-			Btn("닫기", review.gameObject, review, "justClose");
-			return review;
-		}
-
-		/// <summary>The alarm popup; its common popup is the scene's, set by the scene.</summary>
-		static AlarmController Alarm(GameObject parent)
-		{
-			var alarm = Make<AlarmController>("AlarmPopup", parent, false);
-			var go = alarm.gameObject;
-			Label("Message", go, "아재개그 배달 신청");
-			var hour = Make<Dropdown>("Hour", go);
-			hour.captionText = Label("HourCaption", hour.gameObject);
-			hour.options.AddRange(Enumerable.Range(0, 24).Select(h => new Dropdown.OptionData(h.ToString("00"))));
-			var minute = Make<Dropdown>("Minute", go);
-			minute.captionText = Label("MinuteCaption", minute.gameObject);
-			minute.options.AddRange(Enumerable.Range(0, 6).Select(m => new Dropdown.OptionData((m * 10).ToString("00"))));
-			hour.value = 12;
-			minute.value = 0;
-			Set(alarm, "hourDropdown", hour, "minuteDropdown", minute, "dayInput", Make<InputField>("Days", go));
-			Btn("알람 신청", go, alarm, "OnClickedAlarmButton");
-			Btn("알람 해제", go, alarm, "OnClickedCancelButton");
-			Btn("닫기", go, alarm, "OnClickedCloseButton");
-			return alarm;
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // Parts that several scenes hold: sounds, the common popup, the back key with its exit popup, the
 // ads with the house-ad popup, the fan-page popup and the coin notice.
+using System.Linq;
 using DrariTix.NotifyCoin;
 using LocalAds;
 using UnityEngine;
@@ -109,6 +110,37 @@ namespace Player
 			Btn("다른 게임", popup.gameObject, popup, "openOtherGame");
 			Btn("닫기", popup.gameObject, popup, "close");
 			return popup;
+		}
+
+		/// <summary>The review prompt, built hidden: review, close.</summary>
+		public static ReviewController Review(GameObject parent)
+		{
+			var review = Make<ReviewController>("ReviewPopup", parent, false);
+			Label("Message", review.gameObject, "재밌었다면 별점 하나 남겨주게!");
+			Btn("평가하기", review.gameObject, review, "review");
+			Btn("닫기", review.gameObject, review, "justClose");
+			return review;
+		}
+
+		/// <summary>The alarm sign-up, built hidden: days, hour and minute, set, cancel, close.</summary>
+		public static AlarmController Alarm(GameObject parent, CommonPopupController commonPopup)
+		{
+			var alarm = Make<AlarmController>("AlarmPopup", parent, false);
+			var go = alarm.gameObject;
+			Label("Message", go, "김부장이 매일 아재개그를 배달해 주겠네! 며칠 동안, 몇 시에 받겠나?");
+			var hour = Make<Dropdown>("hour", go);
+			hour.captionText = Label("Caption", hour.gameObject);
+			hour.options.AddRange(Enumerable.Range(0, 24).Select(h => new Dropdown.OptionData(h.ToString())));
+			hour.value = 9;
+			var minute = Make<Dropdown>("minute", go);
+			minute.captionText = Label("Caption", minute.gameObject);
+			minute.options.AddRange(Enumerable.Range(0, 6).Select(m => new Dropdown.OptionData((m * 10).ToString("00"))));
+			minute.value = 0;
+			Set(alarm, "commonPopup", commonPopup, "dayInput", Make<InputField>("days", go), "hourDropdown", hour, "minuteDropdown", minute);
+			Btn("설정", go, alarm, "OnClickedAlarmButton");
+			Btn("취소", go, alarm, "OnClickedCancelButton");
+			Btn("닫기", go, alarm, "OnClickedCloseButton");
+			return alarm;
 		}
 
 		public static NotifyCoinController CoinNotice(GameObject parent)

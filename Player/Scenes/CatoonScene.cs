@@ -42,14 +42,8 @@ namespace Player
 			Set(holder, "TableView", table, "TableCellPrefab", cell, "Catoons", strips);
 
 			var commonPopup = Parts.CommonPopup(root);
-			Alarm(strips[2], commonPopup);
-
-			var reviewButton = Btn("별점 주기", strips[1]);
-			var review = Make<ReviewController>("ReviewPopup", strips[1], false);
-			reviewButton.onClick.AddPersistentListener(review, "open");
-			Label("Message", review.gameObject, "김부장 만화 재밌었나? 별점 하나 남겨주게!");
-			Btn("평가하기", review.gameObject, review, "review");
-			Btn("닫기", review.gameObject, review, "justClose");
+			Btn("알람 신청", strips[2], Parts.Alarm(strips[2], commonPopup), "open");
+			Btn("별점 주기", strips[1], Parts.Review(strips[1]), "open");
 
 			var gacha = Make<GachaCatoonController>("GachaCatoon", strips[4]);
 			var gachaHolder = gacha.gameObject.AddComponent<GachaCatoonHolder>();
@@ -59,28 +53,6 @@ namespace Player
 			Btn("닫기", gacha.gameObject, gachaHolder, "OnClickedButton", "close");
 
 			Parts.BackKey(root);
-		}
-
-		/// <summary>The alarm sign-up of strip 2: a button opening the alarm popup (days, hour, minute, set, cancel, close).</summary>
-		static void Alarm(GameObject strip, CommonPopupController commonPopup)
-		{
-			var alarmButton = Btn("알람 신청", strip);
-			var alarm = Make<AlarmController>("AlarmPopup", strip, false);
-			alarmButton.onClick.AddPersistentListener(alarm, "open");
-			Label("Message", alarm.gameObject, "김부장이 매일 아재개그를 배달해 주겠네! 며칠 동안, 몇 시에 받겠나?");
-			var days = Make<InputField>("days", alarm.gameObject);
-			var hour = Make<Dropdown>("hour", alarm.gameObject);
-			Set(hour, "captionText", Label("Caption", hour.gameObject));
-			hour.options.AddRange(Enumerable.Range(0, 24).Select(h => new Dropdown.OptionData(h.ToString())));
-			hour.value = 9;
-			var minute = Make<Dropdown>("minute", alarm.gameObject);
-			Set(minute, "captionText", Label("Caption", minute.gameObject));
-			minute.options.AddRange(Enumerable.Range(0, 6).Select(m => new Dropdown.OptionData((m * 10).ToString("00"))));
-			minute.value = 0;
-			Set(alarm, "commonPopup", commonPopup, "dayInput", days, "hourDropdown", hour, "minuteDropdown", minute);
-			Btn("설정", alarm.gameObject, alarm, "OnClickedAlarmButton");
-			Btn("취소", alarm.gameObject, alarm, "OnClickedCancelButton");
-			Btn("닫기", alarm.gameObject, alarm, "OnClickedCloseButton");
 		}
 	}
 }

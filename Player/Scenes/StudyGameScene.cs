@@ -16,6 +16,7 @@ namespace Player
 			var root = Obj("StudyGame");
 			var game = root.AddComponent<StudyGameController>();
 			var sound = Parts.Sound(root);
+			Btn("용사 게임 배너", root, game, "onClickedBanner");
 			var stage = GameParts.Stage(root);
 			GameParts.Time(root);
 			var pad = GameParts.Pad(root, sound, false);
