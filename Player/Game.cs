@@ -40,7 +40,8 @@ namespace Player
 				var grey = image != null && image.color.r < 0.5f ? " 회색" : "";
 				if (button != null) lines.Add(button.enabled && button.interactable ? "[" + labelOf(button) + grey + "]" : "(" + labelOf(button) + ")");
 				var text = go.GetComponent<Text>();
-				if (text != null && text.text != "" && (go.transform.parent == null || go.transform.parent.GetComponent<Button>() == null))
+				var parent = go.transform.parent;
+				if (text != null && text.text != "" && (parent == null || parent.GetComponent<Button>() == null && parent.GetComponent<Dropdown>() == null))
 					lines.Add(text.text.Replace("\n", " / "));
 				var field = go.GetComponent<InputField>();
 				if (field != null) lines.Add("<" + go.name + ": " + field.text + ">");

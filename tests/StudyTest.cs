@@ -197,4 +197,17 @@ public class StudyTest : PlayTest
 		Tap("메인으로");
 		Assert.Equal("Title", Host.CurrentScene);
 	}
+
+	[Fact]
+	public void TypedNameSwapsTheBossLineForThreeSeconds()
+	{
+		Solved(23);
+		Boot("StudyGame");
+		Assert.Equal("안마사", answer());
+		foreach (var c in "박그네") Tap(c.ToString());
+		Assert.Contains("판사님 저는 죄가 없습니다. 이 문제의 답은 안마사입니다. 박그네는 이 고양이가 넣은 겁니다.", Screen());
+		Assert.Equal(0, grade(24));
+		Wait(3);
+		Assert.Contains(DBController.GetCurrentQuizInfo()["quiz"].AsString, Screen());
+	}
 }
