@@ -1,6 +1,3 @@
 public interface IPadController
 {
-	bool IsEnabledTouch { set; }
-	void SetEnabledBoard(BottomLayer tType);
-	ResultBoardController GetResultBoard();
 }

@@ -10,8 +10,8 @@ using UnityEngine;
 
 namespace VoxelBusters.NativePlugins
 {
-	public enum eNotificationRepeatInterval { NONE, DAY, WEEK }
-	public enum eLeaderboardTimeScope { TODAY, WEEK, ALL_TIME }
+	public enum eNotificationRepeatInterval { NONE }
+	public enum eLeaderboardTimeScope { }
 	public class Leaderboard { }
 	public class AddressBookContact { }
 
@@ -84,7 +84,7 @@ namespace VoxelBusters.NativePlugins.Internal { public static class NPSettings {
 namespace VoxelBusters.NativePlugins.Demo
 {
 	public class NPDisabledFeatureDemo : MonoBehaviour { }
-	public class DemoUIButton { public enum eActionType { NONE } }
+	public class DemoUIButton { public enum eActionType { } }
 }
 
 namespace VoxelBusters.Utility { public class GUIScrollView { } }

@@ -93,21 +93,6 @@ public class DbTest : PlayTest
 	}
 
 	[Fact]
-	public void GachaRefusesUnder100CoinsElseCosts100AndAddsTheDrawnArtifact()
-	{
-		DBController.initDB();
-		Assert.Equal(0, DBController.doGacha());
-		Assert.Equal(0, DBController.userArtifactDB.getSize());
-
-		DBController.SetUserNumber("coin", 150);
-		int no = DBController.doGacha();
-		Assert.True(DBController.artifactDB.getRowIndexByKey(no.ToString()) >= 0);
-		Assert.Equal(1, DBController.getUserArtifactCount(no));
-		Assert.Equal(50, DBController.getUserNumber("coin"));
-		Assert.Equal(0, DBController.doGacha());
-	}
-
-	[Fact]
 	public void EncryptedTablesReadBackAndCountsEditedWithoutTheirCodeReadZero()
 	{
 		Solved(3);

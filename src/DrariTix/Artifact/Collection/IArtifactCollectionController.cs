@@ -3,6 +3,5 @@ namespace DrariTix.Artifact.Collection
 	public interface IArtifactCollectionController
 	{
 		void Open();
-		void Close();
 	}
 }

@@ -3,6 +3,5 @@ namespace DrariTix.Gacha.Result
 	public interface IGachaResultController
 	{
 		void Open(int _artifactNo);
-		void Close();
 	}
 }
