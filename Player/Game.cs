@@ -47,6 +47,9 @@ namespace Player
 				if (field != null) lines.Add("<" + go.name + ": " + field.text + ">");
 				var dropdown = go.GetComponent<Dropdown>();
 				if (dropdown != null) lines.Add("<" + go.name + ": " + (dropdown.captionText != null ? dropdown.captionText.text : dropdown.value.ToString()) + ">");
+				var slider = go.GetComponent<Slider>();
+				if (slider != null) lines.Add("<" + go.name + ": " + slider.value + "/" + slider.maxValue + ">");
+				if (image != null && image.sprite != null) lines.Add("<" + go.name + ": " + image.sprite.name + ">");
 			}
 			return lines;
 		}

@@ -167,7 +167,7 @@ namespace Player
 				"uTotalStarText", Label("TotalStar", go),
 				"gradeLayer", gradeLayer,
 				"gradeName", Label("GradeName", gradeLayer),
-				"gradeBar", Make<Slider>("GradeBar", gradeLayer),
+				"gradeBar", Set(Make<Slider>("GradeBar", gradeLayer), "maxValue", 100f),
 				"className", Label("ClassName", gradeLayer),
 				"classBar", Make<Slider>("ClassBar", gradeLayer),
 				"uButtonLayer", buttons,

@@ -200,7 +200,7 @@ public class GraphDog
             }
 
             //if all command has replaced to hook method, don't excute connector
-            if (hookCheckCount == _hookData.Count)
+            if (hookCheckCount == cInfo.commands.Count)
             {
                 _hookData.Clear();
                 return;

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.Analytics;
 using UnityEngine.SceneManagement;
 using DrariTix;
+using VoxelBusters.NativePlugins;
 
 public class OptionController : MonoBehaviour 
 {
@@ -50,6 +51,7 @@ public class OptionController : MonoBehaviour
 	public void OnClickedDisableAlarmButton ()
 	{
 		Debug.Log("cancel alarm");
+		NPBinding.NotificationService.CancelAllLocalNotification ();
 
 		soundObject.Button.Play();
 

@@ -110,8 +110,8 @@ public class ResultBoardController : MonoBehaviour
             var tCurrent = tExamClassInfo.CurrentIndex - tExamClassInfo.MinIndex;
             // Each class index step is worth 10 slider units; with MinIndex 3, CurrentIndex 5 and
             // MaxIndex 8 the bar starts at 20 of 50.
-            classBar.value = tCurrent * 10;
             classBar.maxValue = tTotalIndex * 10;
+            classBar.value = tCurrent * 10;
             classPoint = tExamClassInfo.CurrentClass;
             className.text = DBController.GetClassName(classPoint);
         }

@@ -2,8 +2,8 @@ using UnityEngine;
 using VoxelBusters.NativePlugins;
 
 /// <summary>
-/// Share board: shares the current quiz through the device's share sheet and raises
-/// OnFinishedShare once the sheet reports it finished.
+/// Share board: shares the current quiz through the device's share sheet. Only a share started
+/// from the board's own button raises OnFinishedShare once the sheet reports it finished.
 /// </summary>
 public class ShareBoardController : MonoBehaviour
 {
@@ -33,7 +33,7 @@ public class ShareBoardController : MonoBehaviour
 	public void OnClickedShareButton()
 	{
 		if (IsEnabledTouch == false) return;
-		StartNativeShare();
+		share(finishedSharing);
 	}
 
 	public void OnClickedCloseButton()
@@ -43,9 +43,14 @@ public class ShareBoardController : MonoBehaviour
 
 	public void StartNativeShare()
 	{
+		share(_result => { });
+	}
+
+	private void share(Sharing.SharingCompletion _onCompletion)
+	{
 		ShareSheet _shareSheet = new ShareSheet();
 		_shareSheet.Text = DBController.GetCurrentQuizInfo()["quiz"].AsString + " (아재개그 퀴즈)";
-		NPBinding.Sharing.ShowView(_shareSheet, finishedSharing);
+		NPBinding.Sharing.ShowView(_shareSheet, _onCompletion);
 	}
 
 	private void finishedSharing(eShareResult _result)

@@ -34,7 +34,9 @@ public class CatoonTest : PlayTest
 		Tap("공부하기");
 		Wait(1);
 		Tap("우"); Tap("하"); Tap("하");
-		Wait(6);
+		Wait(1.2f);
+		Assert.Contains("<ClassBar: 30/290>", Screen());
+		Wait(5);
 		Tap("다음");
 		Assert.Equal("Catoon", Host.CurrentScene);
 		Assert.True(Shows("(고양이와의 만남 만화)"));

@@ -11,21 +11,24 @@ public class GachaTest : PlayTest
 	static int count(int no) { return DBController.getUserArtifactCount(no); }
 	static QuabeNex.DBRow artifact(int no) { return DBController.artifactDB[no.ToString()]; }
 
-	/// <summary>The lines of the icons of these artifacts: [name] or [???], class, count or "-".</summary>
+	static string image(int no) { return "<Image: Artifact/" + artifact(no)["image"].AsString + ">"; }
+
+	/// <summary>The lines of the icons of these artifacts: picture and type's border, [name] or [???], class, count or "-".</summary>
 	static List<string> icons(IEnumerable<int> nos)
 	{
-		return nos.SelectMany(no => count(no) > 0
+		return nos.SelectMany(no => new[] { image(no), "<Border: ArtifactIconBorder/ArtifactCell" + artifact(no)["type"].AsString + ">" }.Concat(count(no) > 0
 			? new[] { "[" + artifact(no)["name"].AsString + "]", artifact(no)["class"].AsString, count(no).ToString() }
-			: new[] { "[???]", artifact(no)["class"].AsString, "-" }).ToList();
+			: new[] { "[???]", artifact(no)["class"].AsString, "-" })).ToList();
 	}
 
 	/// <summary>The lines of the detail view of one artifact.</summary>
 	static List<string> view(int no)
 	{
 		var a = artifact(no);
-		return count(no) > 0
-			? new List<string> { a["name"].AsString, a["class"].AsString, a["type"].AsString, count(no).ToString(), a["discription"].AsString }
-			: new List<string> { "???", a["class"].AsString, a["type"].AsString, "-", "????" };
+		var pictures = new List<string> { "<Border: ArtifactViewBorder/ArtifactSmallPopUpCell" + a["type"].AsString + ">", image(no) };
+		return pictures.Concat(count(no) > 0
+			? new[] { a["name"].AsString, a["class"].AsString, a["type"].AsString, count(no).ToString(), a["discription"].AsString }
+			: new[] { "???", a["class"].AsString, a["type"].AsString, "-", "????" }).ToList();
 	}
 
 	static void AssertShowsInOrder(List<string> lines)

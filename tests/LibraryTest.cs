@@ -84,6 +84,16 @@ public class LibraryTest : PlayTest
 		Assert.Null(connector.Sent);
 		Assert.True(GraphDog.isSuccess(got));
 		Assert.False(returned);
+
+		// A batch with an unhooked command still goes to the connector.
+		GraphDog.Instance.addHook("getuserdata", p => GraphDog.makeResultJSONValue(), r => returned = r);
+		var batch = new GraphDog.CommandsInfo();
+		JSONValue other = null;
+		batch.AddCommand(new GraphDog.CommandParam("getuserdata", JSONValue.Param("memberID", "1"), r => true));
+		batch.AddCommand(new GraphDog.CommandParam("writelog", JSONValue.Param("log", "x"), r => { other = r; return true; }));
+		GraphDog.Instance.command(batch);
+		Assert.Equal("writelog", connector.Sent["001"]["a"].AsString);
+		Assert.Equal((int)GraphDog.GDRESULT.GDCHECKNETWORK, other["result"]["code"].AsInt);
 	}
 
 	[Fact]

@@ -34,9 +34,16 @@ public class StudyTest : PlayTest
 		Assert.DoesNotContain(wrong, Screen());
 		Tap("킹");
 		Tap("콩");
-		Wait(5);
+		Wait(3.2f);
+		Assert.Contains("<GradeBar: 31/100>", Screen());
+		Wait(1.8f);
 		Assert.Equal(new[] { "1.왕이 넘어지면?", "킹콩", "킹(왕)이 콩 하고 넘어져서 킹콩!", "3" },
 			Screen().SkipWhile(l => l != "1.왕이 넘어지면?").Take(4));
+		Host.Printed.Clear();
+		Tap("공유하기");
+		Assert.Contains("[공유] 왕이 넘어지면? (아재개그 퀴즈)", Host.Printed);
+		Assert.Equal(0, greyed());
+		Assert.True(Shows("킹(왕)이 콩 하고 넘어져서 킹콩!"));
 		Tap("다음");
 		Assert.Contains("2.공이 웃으면?", Screen());
 		Reload();

@@ -102,10 +102,6 @@ public class TitleTest : PlayTest
 		Assert.Contains("아재들 모여라!", Screen());
 		Assert.Contains("\"fanpage\", \"value\":\"yes\"", options());
 		Tap("닫기");
-		Tap("알람 해제");
-		Assert.Contains("모든 알람이 해제되었습니다! / 다시 신청하려면 옵션메뉴를 이용해주세요!", Screen());
-		Assert.False(Shows("오프닝 다시보기"));
-		Tap("닫기");
 		// The saved choice is applied again on the next visit.
 		Boot("Title");
 		Wait(0.2f);
@@ -114,6 +110,18 @@ public class TitleTest : PlayTest
 		Tap("알람 신청");
 		Assert.Equal("Catoon", Host.CurrentScene);
 		Assert.True(DrariTix.Catoon.CatoonController.isDirectOpen);
+		Tap("알람 신청");
+		Player.Game.Type("2");
+		Tap("설정");
+		Tap("닫기");
+		Tap("닫기");
+		Tap("닫기");
+		Wait(1);
+		Tap("옵션");
+		Tap("알람 해제");
+		Assert.Contains("모든 알람이 해제되었습니다! / 다시 신청하려면 옵션메뉴를 이용해주세요!", Screen());
+		Assert.False(Shows("오프닝 다시보기"));
+		Assert.Empty(VoxelBusters.NativePlugins.NPBinding.NotificationService.Pending());
 	}
 
 	// Back runs the newest stacked action only: the fan page, then the options, then with nothing
