@@ -113,6 +113,11 @@ public class LibraryTest : PlayTest
 		Assert.Equal("gem", sent["p"]["commits"]["insert"][0]["key"].AsString);
 		Assert.True(GraphDog.isSuccess(got));
 		Assert.Equal(0, table.commitList.Count);
+
+		// A value once set is no longer empty: its default doesn't replace it.
+		DBRow row = table.addRow();
+		row["coin"].AsInt = 5;
+		Assert.Equal(5, row["coin"].toInt(0));
 	}
 
 	[Fact]
@@ -124,9 +129,12 @@ public class LibraryTest : PlayTest
 		graph.LinkNode("c", "a");
 		graph.LinkNode("d", "e");
 		graph.AddNode("f");
+		graph.AddNodeRange(new[] { "g", "h" }.Select(n => n));
+		graph.LinkNode("g", "h");
 		Assert.Equal(new[] { "a", "b", "c" }, graph.GetRoute("c").OrderBy(n => n));
 		Assert.Equal(new[] { "f" }, graph.GetRoute("f"));
 		Assert.Null(graph.GetRoute("z"));
+		Assert.Equal(new[] { "g", "h" }, graph.GetRoute("h").OrderBy(n => n));
 	}
 
 	[Fact]
@@ -142,6 +150,24 @@ public class LibraryTest : PlayTest
 		Assert.Equal(saved.ToJsonString(), JSONValue.Parse(saved.ToJsonString()).ToJsonString());
 		Assert.False(JSONValue.TryParse("no brackets", out saved));
 		Assert.False(JSONValue.TryParse("{\"open", out saved));
+
+		// Large integers keep every digit; decimals read and write with a point in any culture.
+		var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+		System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			saved = JSONValue.Parse("{\"id\":9007199254740993, \"rate\":0.5}");
+			Assert.Equal(9007199254740993L, saved["id"].AsLong);
+			Assert.Equal(0.5, saved["rate"].AsDouble);
+			Assert.Equal("{\"id\":9007199254740993, \"rate\":0.5}", saved.ToJsonString());
+		}
+		finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+
+		// An element appended after a removal comes last.
+		JSONValue list = JSONValue.ParamArray("a", "b", "c");
+		list.RemoveByIndex(0);
+		list.Add(new JSONValue("d"));
+		Assert.Equal("[ \"b\", \"c\", \"d\" ]", list.ToJsonString());
 
 		JSONValue merged = JSONValue.MergeDictionary(JSONValue.Param("a", "1", "b", "2"), JSONValue.Param("b", "3"));
 		Assert.Equal("{\"a\":\"1\", \"b\":\"3\"}", merged.ToJsonString());

@@ -158,7 +158,7 @@ namespace QuabeNex
 			
 			
 			string savepath = UnityEngine.Application.persistentDataPath +"/" + tFileName;
-			FileStream fs = new FileStream(savepath, FileMode.OpenOrCreate, FileAccess.Write);
+			FileStream fs = new FileStream(savepath, FileMode.Create, FileAccess.Write);
 			StreamWriter sw = new StreamWriter(fs);
 			
 			sw.WriteLine(tStr);

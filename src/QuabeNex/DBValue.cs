@@ -31,27 +31,27 @@ public class DBValue{
 	public string AsString{
 		
 		get{return _value.AsString;}
-		set{_value.AsString = value;}
+		set{_value.AsString = value; _isEmpty = false;}
 	}
 	public int AsInt{
 		get{return _value.AsInt;}
-		set{_value.AsInt = value;}
+		set{_value.AsInt = value; _isEmpty = false;}
 	}
 	public JSONValue AsObject{
 		get{return _value;}	
-		set{_value.AsObject = value;}	
+		set{_value.AsObject = value; _isEmpty = false;}	
 	}
 	public double AsDouble{
 		get{return _value.AsDouble;}	
-		set{_value.AsDouble = value;}	
+		set{_value.AsDouble = value; _isEmpty = false;}	
 	}
 	public float AsFloat{
 		get{return _value.AsFloat;}	
-		set{_value.AsFloat = value;}	
+		set{_value.AsFloat = value; _isEmpty = false;}	
 	}
 	public bool AsBool{
 		get{return _value.AsBool;}	
-		set{_value.AsBool = value;}	
+		set{_value.AsBool = value; _isEmpty = false;}	
 	}
 	
 	public JSONValue this[string tField]
@@ -158,6 +158,7 @@ public class DBValue{
 		
 	public void setValue(JSONValue tValue){
 		_value.AsObject = tValue.AsObject;
+		_isEmpty = false;
 	}
 		
 	public bool isEmpty()

@@ -82,8 +82,9 @@ namespace TaldaRix {
 			}
 		}
 		/// <summary>
-		/// Tries long, then double, then "true"/"false", and each match overwrites the type. Text
-		/// that matches none stays a String.
+		/// Tries long, then double (only when not a long, so a large integer keeps every digit;
+		/// with the invariant culture's decimal point), then "true"/"false". Text that matches
+		/// none stays a String.
 		/// </summary>
 		public string AsAuto {
 			set {
@@ -93,7 +94,7 @@ namespace TaldaRix {
 					this.AsLong = tLong;
 				}
 				double tDouble = 0;
-				if(double.TryParse(value, out tDouble)){
+				if(ValueType == JSONValueType.None && double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tDouble)){
 					this.AsDouble = tDouble;
 				}
 				if(value.ToLower() == "true"){
@@ -160,7 +161,7 @@ namespace TaldaRix {
 		public string AsString {
 			get { 
 				if(ValueType == JSONValueType.Double || ValueType == JSONValueType.Float)
-					return AsDouble.ToString ();
+					return AsDouble.ToString (CultureInfo.InvariantCulture);
 				if(ValueType == JSONValueType.Int || ValueType == JSONValueType.Long)
 					return AsLong.ToString ();
 				if(ValueType == JSONValueType.Bool){
@@ -179,7 +180,7 @@ namespace TaldaRix {
 					return AsLong;
 				if(ValueType == JSONValueType.String){
 					float v = 0;
-					if(float.TryParse(AsString, out v))
+					if(float.TryParse(AsString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out v))
 						return v;
 				}
 				return (float)this.doubleValue;
@@ -195,7 +196,7 @@ namespace TaldaRix {
 					return AsLong;
 				if(ValueType == JSONValueType.String){
 					double v = 0;
-					if(double.TryParse(AsString, out v))
+					if(double.TryParse(AsString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out v))
 						return v;
 				}
 				return this.doubleValue;
@@ -557,7 +558,7 @@ namespace TaldaRix {
 			if (!objectValue.ContainsKey (key))
 				return null;
 			JSONValue tT = objectValue [key];
-			objectValue.Remove (key);
+			removeKeepingOrder (key);
 			return tT;
 		}
 		public JSONValue RemoveByIndex(int index) {
@@ -565,7 +566,7 @@ namespace TaldaRix {
 			if (index < 0 || index >= objectValue.Count)
 				return null;
 			var fT = objectValue.ElementAt(index);
-			objectValue.Remove (fT.Key);
+			removeKeepingOrder (fT.Key);
 			return fT.Value;
 		}
 		public JSONValue Remove(JSONValue node) {
@@ -574,11 +575,21 @@ namespace TaldaRix {
 				// Matches by reference. First throws when nothing matches, and that is turned into
 				// a null result.
 				var fT = objectValue.Where (k => k.Value == node).First ();
-				objectValue.Remove (fT.Key);
+				removeKeepingOrder (fT.Key);
 				return node;
 			} catch {
 				return null;
 			}
+		}
+		/// <summary>
+		/// Dictionary.Remove leaves a free slot that the next Add fills, which would put an
+		/// appended element at the removed position; the rest is added again in order instead.
+		/// </summary>
+		void removeKeepingOrder(string key) {
+			var rest = objectValue.Where (k => k.Key != key).ToList ();
+			objectValue.Clear ();
+			foreach (var kv in rest)
+				objectValue.Add (kv.Key, kv.Value);
 		}
 		public void Clear() {
 			stringToObject();
@@ -616,7 +627,7 @@ namespace TaldaRix {
 			if (this.ValueType == JSONValueType.Int || this.ValueType == JSONValueType.Long)
 				return this.AsLong + "";
 			if (this.ValueType == JSONValueType.Double || this.ValueType == JSONValueType.Float)
-				return this.AsDouble + "";
+				return this.AsDouble.ToString (CultureInfo.InvariantCulture);
 			if (this.ValueType == JSONValueType.Bool) {
 				if (this.AsBool)
 					return "true";

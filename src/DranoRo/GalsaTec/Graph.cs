@@ -25,14 +25,11 @@ namespace DranoRo.GalsaTec {
 		}
 
 		public void AddNodeRange(IEnumerable<T> enumerable) {
-			IEnumerator<T> tIE = enumerable.GetEnumerator();
-
-			while(tIE.MoveNext()) {
-				_containData.Add(tIE.Current, new List<T>());
+			using (IEnumerator<T> tIE = enumerable.GetEnumerator()) {
+				while(tIE.MoveNext()) {
+					_containData.Add(tIE.Current, new List<T>());
+				}
 			}
-
-			tIE.Reset();
-			tIE.MoveNext();
 		}
 		//node 추가된 것에 대한 link정보
 		public void LinkNode(T node1, T node2) {
