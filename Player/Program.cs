@@ -8,8 +8,9 @@ namespace Player
 	public static class Program
 	{
 		/// <summary>
-		/// Options: --no-fill (the ad service has nothing to give), --notification (launched by a
-		/// tap on the earliest pending notification).
+		/// Options: --no-fill (the ad service has nothing to give), --skip-video (the player closes
+		/// each rewarded video early), --notification (launched by a tap on the earliest pending
+		/// notification).
 		/// </summary>
 		public static int Main(string[] args)
 		{
@@ -18,6 +19,7 @@ namespace Player
 			var output = new StreamWriter(Console.OpenStandardOutput(), utf8) { AutoFlush = true };
 			var input = new StreamReader(Console.OpenStandardInput(), utf8);
 			GoogleMobileAds.Api.MobileAds.NoFill = Array.IndexOf(args, "--no-fill") >= 0;
+			GoogleMobileAds.Api.RewardBasedVideoAd.ClosedEarly = Array.IndexOf(args, "--skip-video") >= 0;
 			Scenes.LaunchByNotification = Array.IndexOf(args, "--notification") >= 0;
 
 			Game.Boot();

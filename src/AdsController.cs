@@ -76,8 +76,8 @@ public class AdsController : MonoBehaviour {
     }
     
     /// <summary>
-    /// Releases native ad views and unhooks the shared rewarded-video close handler before the
-    /// static Instance is cleared.
+    /// Releases native ad views and unhooks the shared rewarded-video close and reward handlers
+    /// before the static Instance is cleared.
     /// </summary>
     void OnDestroy() {
         destroyBanner();
@@ -221,6 +221,9 @@ public class AdsController : MonoBehaviour {
             RewardBasedVideoAd rewardBasedVideo = RewardBasedVideoAd.Instance;
             rewardBasedVideo.OnAdClosed -= OnRewardedInterstitialClosed;
         }
+        if (_isSetAdmob) {
+            RewardBasedVideoAd.Instance.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+        }
     }
     
     private void initRewardedInterstitial (string _adUnitId) {
@@ -234,10 +237,13 @@ public class AdsController : MonoBehaviour {
     }
     
     /// <summary>
-    /// Reports Finished on every close, including when the video was skipped before any reward.
+    /// A close before the reward point reports Skipped; a rewarded view was already answered by
+    /// HandleRewardBasedVideoRewarded, which clears the callback.
     /// </summary>
     private void OnRewardedInterstitialClosed (object sender, EventArgs e) {
-        _admobResultCallback (ShowResult.Finished);
+        if (_admobResultCallback != null) {
+            _admobResultCallback (ShowResult.Skipped);
+        }
         // Reloads the unit that was last shown, one second later, because the rewarded video is a
         // single shared instance.
         LeanTween.delayedCall(1f, () => {
@@ -371,7 +377,7 @@ public class AdsController : MonoBehaviour {
     
     private void playAdsForRewardedInterstitial (string _adUnitId, string _adName, System.Action<ShowResult> _callback) {
 
-        _admobResultCallback = _callback;
+        setAdmob (_callback);
 
         // Recorded so the close handler knows which unit to reload.
         _lastShowedRewardedAdUnitId = _adUnitId;
@@ -418,8 +424,11 @@ public class AdsController : MonoBehaviour {
 
     void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
-        // Shows the banner again before reporting the reward.
+        // Shows the banner again before reporting the reward, once: the close that follows
+        // finds no callback.
         showBanner();
-        _admobResultCallback (ShowResult.Finished);
+        System.Action<ShowResult> tCallback = _admobResultCallback;
+        _admobResultCallback = null;
+        tCallback (ShowResult.Finished);
     }
 }

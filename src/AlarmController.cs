@@ -51,6 +51,13 @@ public class AlarmController : MonoBehaviour {
 
 	public void OnClickedAlarmButton(){
 
+		int _daysToAdd;
+		// An empty or non-numeric day count leaves the popup open and the earlier alarms in place;
+		// negative values schedule nothing.
+		if (!int.TryParse (dayInput.text, out _daysToAdd)) {
+			return;
+		}
+
 		close ();
 
 		// Clears earlier alarms first so a new setting replaces rather than adds to them.
@@ -62,11 +69,9 @@ public class AlarmController : MonoBehaviour {
 
 		List<int> _quizNoList = new List<int> ();
 
-		// Throws on empty or non-numeric input; negative values schedule nothing.
-		int _daysToAdd = int.Parse (dayInput.text);
-		// Capped at 100, and the loop is inclusive, so up to 101 days are considered, today
-		// included.
-		_daysToAdd = Math.Min (_daysToAdd, 100);
+		// Capped at 100 and below the quiz count, and the loop is inclusive, so up to 101 days are
+		// considered, today included, each with a distinct quiz.
+		_daysToAdd = Math.Min (_daysToAdd, Math.Min (100, _dbsize - 1));
 
 		for (int i = 0; i <= _daysToAdd; i ++) {
 			
@@ -82,8 +87,7 @@ public class AlarmController : MonoBehaviour {
 			}
 
 			int _rand = 10;
-			// Draws until an unused quiz row is found; this never ends if the days exceed the quiz
-			// count.
+			// Draws until an unused quiz row is found; the cap above leaves one for every day.
 			do{
 				_rand = UnityEngine.Random.Range (0, _dbsize);
 			}while(_quizNoList.IndexOf(_rand) >= 0);

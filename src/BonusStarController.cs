@@ -79,11 +79,12 @@ public class BonusStarController : MonoBehaviour, ITableViewDataSource
         ValueNotify<float> _currentStar = new ValueNotify<float>(0);
         _currentStar.OnChangedValue += setGradeBar;
         int currentStar = DBController.getTotalStar();
-        // These are 0..1 fractions toward the next rank. A drop means a rank boundary was crossed.
+        // These are 0..1 fractions toward the next rank; a higher grade level means a rank
+        // boundary was crossed.
         float befor = DBController.remainPersentForLevelUp(currentStar - DBController.BonusUpStar);
         float after = DBController.remainPersentForLevelUp(currentStar);
 
-        if (befor > after)
+        if (DBController.getGradeLevel(currentStar - DBController.BonusUpStar) < DBController.getGradeLevel(currentStar))
         {
             // On rank-up the bar stops at full instead of wrapping. The 100 coins are granted
             // before the animation plays.

@@ -35,9 +35,11 @@ public class CommonPopupController : MonoBehaviour
 	public void OnClickedYes ()
 	{
 		Close();
-		// Close runs first, so a handler that opens this popup again pushes a fresh back action.
-		OnClickedYesAction();
+		// Close runs first, so a handler that opens this popup again pushes a fresh back action;
+		// the action is cleared before it runs, so a yes action that handler sets is kept.
+		System.Action tYesAction = OnClickedYesAction;
 		OnClickedYesAction = null;
+		tYesAction();
 	}
 
 	/// <summary>

@@ -257,7 +257,7 @@ public class DBController
     /// Returns the fraction of the way from the highest threshold below tStar to the next one up,
     /// e.g. 15 stars between 10 and 20 gives 0.5. A total that sits exactly on a threshold is
     /// measured from the threshold below it, so 20 gives 1, not 0. Returns 0 when tStar is 0 or
-    /// less. Above the top threshold currentScore is 0 and the result exceeds 1.
+    /// less. Above the top threshold there is no next level and it returns 1, a full bar.
     /// </summary>
     public static float remainPersentForLevelUp(int tStar)
     {
@@ -270,7 +270,7 @@ public class DBController
 
             if (gradeExps[i] < tStar)
             {
-                return 1- (float)(currentScore - tStar)/(currentScore - levelScore);
+                return i == gradeExps.Length - 1 ? 1 : 1- (float)(currentScore - tStar)/(currentScore - levelScore);
             }
         }
         return 0; 
@@ -358,9 +358,8 @@ public class DBController
     public static void SetCurrentCombo(int _combo)
     {
         CurrentCombo = _combo;
-        // Throws if no handler is subscribed, since the event is invoked without a null check; the
-        // same holds for SetCurrentQuizIndex and after the Clear methods.
-        OnChangedCurrentComboAction(CurrentCombo);
+        if (OnChangedCurrentComboAction != null)
+            OnChangedCurrentComboAction(CurrentCombo);
     }
 
     public static void AddCurrentCombo()
@@ -385,7 +384,8 @@ public class DBController
     public static void SetCurrentQuizIndex(int _quizIndex)
     {
         CurrentQuizIndex = _quizIndex; 
-        OnChangedCurrentQuizIndexAction(CurrentQuizIndex);
+        if (OnChangedCurrentQuizIndexAction != null)
+            OnChangedCurrentQuizIndexAction(CurrentQuizIndex);
     }
 
     public static void ClearChangedCurrentQuizAction()

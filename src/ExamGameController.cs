@@ -48,6 +48,8 @@ public class ExamGameController : MonoBehaviour, IGameController
         // scene would call handlers on destroyed objects.
         DBController.OnChangedCurrentComboAction += Stage.setCombo;
         DBController.OnChangedCurrentQuizIndexAction += setQuiz;
+        // The timer runs in normal mode only, which a study replay may have left as collection.
+        DBController.CurrentGameMode = GameMode.normal;
 
         TimeController.Instance.ButtonHintInterval = 1;
 

@@ -55,8 +55,12 @@ public class ExitController : MonoBehaviour {
 			}
 		}
 
+		_isLoadLocalAds = false;
 		localAds.gameObject.SetActive(false);
-		AdsController.Instance.showNativeBanner();
+		if (AdsController.Instance != null)
+		{
+			AdsController.Instance.showNativeBanner();
+		}
 
 		_azText.text = "벌써가는가?";
 		_gameButton.SetActive(false);
@@ -110,7 +114,10 @@ public class ExitController : MonoBehaviour {
 	}
 	void exitGame ()
 	{
-		AdsController.Instance.hideNativeBanner();
+		if (AdsController.Instance != null)
+		{
+			AdsController.Instance.hideNativeBanner();
+		}
 		// Pops this screen's back action here because close is never called on the exit path.
 		BackKeyController.Instance.RemoveLastBackButtonAction();
 		

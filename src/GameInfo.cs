@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using QuabeNex; 
 
@@ -42,7 +43,7 @@ public class GameInfo
             answerList.Add(ObstacleString.Substring((int)UnityEngine.Random.Range(0, ObstacleString.Length), 1));
         }
 
-        answerList.Sort((x, y) => ((UnityEngine.Random.value < 0.5f) ? -1 : 1)); 
+        answerList = answerList.OrderBy(x => UnityEngine.Random.value).ToList(); 
 
         return answerList; 
     }

@@ -256,10 +256,7 @@ public class KeyBoardController : MonoBehaviour {
         }
 
         //리스트 셔플
-        tButtonList.Sort(delegate (Button x, Button y)
-        {
-            return (UnityEngine.Random.value < 0.5f) ? -1 : 1;
-        });
+        tButtonList = tButtonList.OrderBy(x => UnityEngine.Random.value).ToList();
 
         //tCount 만큼 버튼을 제거
         int TempCount = 0;

@@ -29,9 +29,7 @@ public class SplashController : MonoBehaviour {
 
 		LocalAds.Manager.GetInstance ().LoadByServer ();
 
-		LeanTween.delayedCall (0.5f, delegate() {
-			SceneManager.LoadScene ("Title");
-		});
+		checkOpening ();
 			
 	}
 

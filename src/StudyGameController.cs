@@ -151,6 +151,8 @@ public class StudyGameController : MonoBehaviour,IGameController
 			Pad.Keyboard.SetHintButtonTitle("모르겠다!");
 			Pad.Keyboard.enabledShareButton();
 			TimeController.Instance.SetGrade(row["grade"].AsInt);
+			// The time that shows a replay's stars is no time to resume a quiz with.
+			DBController.StudyTime = -1;
 		}
 		else
 		{
@@ -358,6 +360,7 @@ public class StudyGameController : MonoBehaviour,IGameController
 		if (DBController.CurrentGameMode == GameMode.normal) {
 			Pad.SetEnabledBoard(BottomLayer.hint);
 		} else {
+			TimeController.Instance.IsTimeCheck = false;
 			uStageController.setFail(DBController.quizDB[DBController.CurrentQuizIndex]["answer"].AsString);
 			LeanTween.delayedCall(1f, delegate() {
 				Pad.SetEnabledBoard(BottomLayer.result);

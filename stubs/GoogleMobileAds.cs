@@ -1,6 +1,7 @@
 // Stand-in for the AdMob plug-in (GoogleMobileAds.Api): an ad loads at LoadAd, raising its loaded
 // event, unless the ad service has no fill; Show prints which ad shows, and a full-screen ad then
-// raises its closing event (the rewarded one its reward first) and loads again only at the next LoadAd.
+// raises its closing event (the rewarded one its reward first, unless the player closes it early)
+// and loads again only at the next LoadAd.
 using System;
 using UnityEngine;
 
@@ -77,6 +78,8 @@ namespace GoogleMobileAds.Api
 	public class RewardBasedVideoAd : AdBase
 	{
 		public static readonly RewardBasedVideoAd Instance = new RewardBasedVideoAd();
+		/// <summary>ClosedEarly: the player closes each video before its reward point.</summary>
+		public static bool ClosedEarly;
 		RewardBasedVideoAd() : base("보상형 광고") { }
 		public event EventHandler<Reward> OnAdRewarded;
 		public void LoadAd(AdRequest request, string adUnitId) { load(); }
@@ -86,7 +89,7 @@ namespace GoogleMobileAds.Api
 			if (!loaded) return;
 			loaded = false;
 			Host.Say("[광고] " + kind);
-			if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
+			if (OnAdRewarded != null && !ClosedEarly) OnAdRewarded(this, new Reward());
 			close();
 		}
 	}

@@ -78,14 +78,23 @@ public class CatoonTest : PlayTest
 		Assert.True(Shows("모든 알람이 해제되었습니다!"));
 		Assert.Empty(NPBinding.NotificationService.Pending());
 
-		// An empty days field: int.Parse throws, the engine prints it and the scene goes on.
+		// An empty days field leaves the popup open and the alarms set before; more days than
+		// quizzes give each quiz once.
+		Tap("닫기");
+		Tap("알람 신청");
+		Player.Game.Type("3");
+		Tap("설정");
 		Tap("닫기");
 		Tap("알람 신청");
 		Player.Game.Type("");
 		Tap("설정");
-		Assert.IsType<FormatException>(Host.Errors.Single());
-		Host.Errors.Clear();
-		Assert.Empty(NPBinding.NotificationService.Pending());
+		Assert.Equal(pending.Count, NPBinding.NotificationService.Pending().Count);
+		Assert.Contains("[설정]", Screen());
+		Player.Game.Type("60");
+		Tap("설정");
+		pending = NPBinding.NotificationService.Pending();
+		Assert.Equal(today ? 45 : 44, pending.Select(n => n.UserInfo["quizNo"]).Distinct().Count());
+		Tap("닫기");
 		Tap("닫기");
 		Assert.False(Shows("(알람을 켜주게 만화)"));
 	}

@@ -62,6 +62,14 @@ public class DbTest : PlayTest
 		// The highest solved quiz counts, not the number solved.
 		DBController.collectionDB.addRow()["quizNo"].AsInt = 41;
 		Assert.Equal(41, DBController.GetLastQuizIndex());
+
+		// With no scene listening, the quiz index and the combo still change.
+		DBController.ClearChangedCurrentQuizAction();
+		DBController.ClearChangedCurrentComboAction();
+		DBController.SetCurrentQuizIndexToLastIndex();
+		DBController.AddCurrentCombo();
+		Assert.Equal(41, DBController.CurrentQuizIndex);
+		Assert.Equal(1, DBController.CurrentCombo);
 	}
 
 	[Fact]

@@ -51,10 +51,13 @@ public class ExamTest : PlayTest
 		Assert.True(Shows("시험 끝!") && Shows("1점") && Shows("최고점수 1점"));
 		Assert.Equal(1, DBController.optionDB["examMaxScore"]["value"].AsInt);
 
+		var coins = DBController.getUserNumber("coin");
 		Tap("다시하기");
 		Assert.True(Shows("랭킹") && Shows("1위 1점") && Shows("2위 -"));
 		Tap("닫기");
 		Assert.True(Shows("보너스 별!"));
+		// 30 to 31 stars stays in one rank: no coins.
+		Assert.Equal(coins, DBController.getUserNumber("coin"));
 		Assert.True(Shows(first + "." + DBController.quizDB[first.ToString()]["quiz"].AsString));
 		Assert.Equal(2, DBController.collectionDB[first.ToString()]["grade"].AsInt);
 		Tap("닫기");
@@ -68,6 +71,8 @@ public class ExamTest : PlayTest
 	[Fact]
 	public void TimePerLetterShrinksWithOrderAndTimeOutKeepsUnbeatenBest()
 	{
+		// A study replay played before leaves the game mode as collection.
+		DBController.CurrentGameMode = GameMode.collection;
 		OpenExam(maxScore: 5);
 		Tap("시작");
 		Wait(3.2f);
@@ -153,9 +158,12 @@ public class ExamTest : PlayTest
 		Tap("다음");
 		Wait(2);
 		Assert.True(Shows("시험 끝!") && Shows("30점"));
+		var coins = DBController.getUserNumber("coin");
 		Tap("다시하기");
 		Tap("닫기");
 		Assert.True(Shows("보너스 별!"));
+		// 30 to 60 stars crosses ranks: 100 coins.
+		Assert.Equal(coins + 100, DBController.getUserNumber("coin"));
 		Assert.All(Enumerable.Range(1, 30), no => Assert.Equal(2, DBController.collectionDB[no.ToString()]["grade"].AsInt));
 	}
 }

@@ -115,6 +115,17 @@ public class GachaTest : PlayTest
 		AssertShowsInOrder(view(30));
 		Tap("닫기");
 		Assert.False(Shows("유물 도감"));
+
+		// A table whose size is no multiple of five still shows its last, partial row.
+		for (int no = 24; no <= 30; no++) DBController.artifactDB.removeRow(new TaldaRix.JSONValue(no.ToString()));
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Title");
+		Wait(1);
+		Tap("유물");
+		Wait(0.2f);
+		rows = Host.Roots.First().GetComponentsInChildren<ArtifactCollectionCell>();
+		Assert.Equal(5, rows.Length);
+		Assert.Equal(3, rows.Last().gameObject.GetComponentsInChildren<ArtifactIcon>().Length);
+		AssertShowsInOrder(icons(Enumerable.Range(1, 23)));
 	}
 
 	// The draw is weighted by gachaRate (10 for class C, 6 for B, 3 for A, 1 for S): over 815 draws

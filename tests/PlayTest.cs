@@ -30,17 +30,20 @@ public abstract class PlayTest : IDisposable
 		Host.Errors.Clear();
 		Host.Printed.Clear();
 		GoogleMobileAds.Api.MobileAds.NoFill = false;
+		GoogleMobileAds.Api.RewardBasedVideoAd.ClosedEarly = false;
 		Player.Scenes.LaunchByNotification = false;
 		typeof(Host).GetField("quitRequested", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		foreach (var t in new[] { typeof(DBController), typeof(QzQuiz.Title.TitleController), typeof(DrariTix.Catoon.CatoonController), typeof(DeliveryController), typeof(AdsController), typeof(LocalAds.Manager), typeof(GoogleMobileAds.Api.RewardBasedVideoAd) })
 			if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
 	}
 
-	/// <summary>Boots the Player at a scene, or at Splash and on to Title.</summary>
+	/// <summary>Boots the Player at a scene, or at Splash and on to Title, skipping the opening of a first launch.</summary>
 	protected void Boot(string scene = "Splash")
 	{
 		Player.Game.Boot(scene);
-		if (scene == "Splash") Player.Game.Wait(1);
+		if (scene != "Splash") return;
+		Player.Game.Wait(1);
+		if (Host.CurrentScene == "Opening") { Tap("건너뛰기"); Player.Game.Wait(1); }
 	}
 
 	/// <summary>Stores quizzes 1..count as solved with the given stars, as a save of that progress.</summary>

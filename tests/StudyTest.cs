@@ -73,6 +73,14 @@ public class StudyTest : PlayTest
 		Assert.All(keys().Where(k => k.name == "off"), k => Assert.DoesNotContain(letter(k), answer()));
 		Wait(3);
 		Assert.Contains("2글자!", Screen());
+
+		// A video closed before its reward point gives no hint.
+		GoogleMobileAds.Api.RewardBasedVideoAd.ClosedEarly = true;
+		before = greyed();
+		Tap("자.. 잠깐!!");
+		Tap("광고 보고 힌트");
+		Assert.True(Shows("광고재생에 실패하였습니다"));
+		Assert.Equal(before, greyed());
 	}
 
 	[Fact]
@@ -106,6 +114,8 @@ public class StudyTest : PlayTest
 	public void CollectionFavouriteIsSavedAndASolvedQuizReplays()
 	{
 		Solved(4);
+		DBController.collectionDB.getRow("quizNo", "1")["grade"].AsInt = 1;
+		DBController.collectionDB.saveToFile();
 		Boot("StudyGame");
 		Tap("컬렉션");
 		Assert.Contains("[No.4(Class1)]", Screen());
@@ -123,9 +133,21 @@ public class StudyTest : PlayTest
 		Tap("컬렉션");
 		Tap("마지막 문제 풀기");
 		Assert.Contains("5." + DBController.quizDB[4]["quiz"].AsString, Screen());
+
+		// Leaving a replay for Title, the last quiz comes back with its full time.
+		Tap("컬렉션");
+		Tap("No.1(Class1)");
+		Player.Game.Back();
+		Wait(0.5f);
+		Tap("메인으로");
+		Wait(1);
+		Tap("공부하기");
+		Wait(1);
+		Assert.Contains("5." + DBController.quizDB[4]["quiz"].AsString, Screen());
+		Assert.True(TimeController.Instance.TimeValue > TimeController.Instance.GetTimeBarMax() - 120);
 		Reload();
 		Assert.True(DBController.collectionDB.getRow("quizNo", "4")["isFavorite"].AsBool);
-		Assert.Equal(3, grade(1));
+		Assert.Equal(1, grade(1));
 	}
 
 	// Quizzes 1-3 give 9 stars; a 3-star solve of quiz 4 reaches the next grade: +100 coins.
@@ -139,6 +161,10 @@ public class StudyTest : PlayTest
 		TypeAnswer();
 		Wait(3);
 		Assert.Equal(coins + 100, DBController.getUserNumber("coin"));
+		Assert.Equal(-300f, notice.localPosition.y);
+		// A second change while the notice is down still brings it back home.
+		DBController.addUserNumber("coin", 1);
+		Wait(1);
 		Assert.Equal(-300f, notice.localPosition.y);
 		Wait(3);
 		Assert.Equal(0f, notice.localPosition.y);
@@ -186,6 +212,12 @@ public class StudyTest : PlayTest
 	{
 		Boot("StudyGame");
 		Tap("옵션");
+		// A yes action that asks once more keeps the new question's yes action.
+		var popup = CommonPopupController.Instance;
+		var goTitle = popup.OnClickedYesAction;
+		popup.OnClickedYesAction = () => { popup.OnClickedYesAction = goTitle; popup.Open("정말?", false); };
+		Tap("예");
+		Assert.Contains("정말?", Screen());
 		Tap("예");
 		Assert.Equal("Title", Host.CurrentScene);
 	}

@@ -26,10 +26,9 @@ namespace DrariTix.Gacha
 			{
 				this.holder.TimeCountText.text = (tAdsTime - tNow).ToString() + "초 후";
 			}
-			else if (tNow == tAdsTime)
+			else
 			{
-				// Only the exact second equal to the stored time writes PLAY; later seconds leave
-				// the text as it was.
+				// From the stored second on, the ad can play.
 				this.holder.TimeCountText.text = "PLAY!";
 			}
 		}
@@ -46,9 +45,8 @@ namespace DrariTix.Gacha
 			var tAdsTime = DBController.getUserNumber("coinAdsTime");
 			int now = this.getTimestamp();
 
-			// Strictly greater, so the very second the cooldown ends is still refused with a wait
-			// of 0 seconds.
-			if (now > tAdsTime)
+			// The second the cooldown ends, when the label shows PLAY, already plays.
+			if (now >= tAdsTime)
 			{
 				if (AdsController.Instance.isReadyCoinAds())
 				{

@@ -138,10 +138,9 @@ namespace DrariTix.Gacha{
 
 			holder.Sound.GachaCoinSet.Play ();
 
-			// The first point is a world position while moveLocal treats the path as local
-			// coordinates.
+			// The path is in the coin layer's local coordinates, from where the coin now sits.
 			Vector3[] moveCoinPath = new Vector3[]{
-				holder.CoinViewCoinImage.transform.position,
+				holder.Coin.transform.localPosition,
 				new Vector3(-50,500),
 				new Vector3(-50,550),
 				new Vector3(0,17)

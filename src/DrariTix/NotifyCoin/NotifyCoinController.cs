@@ -6,8 +6,12 @@ namespace DrariTix.NotifyCoin
 {
 	public class NotifyCoinController : MonoBehaviour 
 	{
+		// Rest position, read once at start, so a notice that comes mid-slide still returns home.
+		float _y;
+
 		void Start ()
 		{
+			_y = gameObject.transform.localPosition.y;
 			// Runs on every coin change in userNumberDB.
 			DBController.userNumberDB.addUpdateNotify("coin", NotifyToTakeCoin, false);
 		}
@@ -22,10 +26,6 @@ namespace DrariTix.NotifyCoin
 			// Cancelling first restarts the slide from the current spot when coins change
 			// mid-animation.
 			LeanTween.cancel(gameObject);
-
-			// Rest position is read now, so a cancel mid-slide can leave a lower rest position for
-			// later notices.
-			float _y = gameObject.transform.localPosition.y;
 
 			// Slides down 300 units in 0.2 s, holds 2 s, then returns.
 			LeanTween.moveLocalY(gameObject, _y - 300, 0.2f).setOnComplete(() => {

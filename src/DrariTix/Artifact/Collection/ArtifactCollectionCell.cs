@@ -33,8 +33,11 @@ namespace DrariTix.Artifact.Collection{
 			SetCellIndex (_cellNo);
 						
 			for (int i = 0; i < holder.ArtifactIcons.Length; i++) {
-				// Artifact numbers start at 1, so row 2 with 5 icons shows numbers 11 to 15.
-				holder.ArtifactIcons[i].SetArtifact(_cellNo * ARTIFACT_COUT_OF_CELL + i + 1);
+				// Artifact numbers start at 1, so row 2 with 5 icons shows numbers 11 to 15; an icon
+				// past the last artifact, in a partial row, is hidden.
+				int no = _cellNo * ARTIFACT_COUT_OF_CELL + i + 1;
+				((MonoBehaviour)holder.ArtifactIcons[i]).gameObject.SetActive(no <= DBController.artifactDB.getSize());
+				holder.ArtifactIcons[i].SetArtifact(no);
 			}
 		}
 	}

@@ -39,9 +39,9 @@ namespace DrariTix.Artifact.Collection
         /// <returns>遺物のデータ数 / 1行に配置する遺物数</returns>
         public int GetNumberOfRowsForTableView(TableView tableView)
         {
-            // Integer division by five icons per row rounds down. For example, 25 relics give 5
-            // rows and 23 give 4. An empty DB gives 0 rows.
-            return DBController.artifactDB.getSize() / 5;
+            // Five icons per row, rounded up so a last partial row is built too. For example, 25
+            // relics give 5 rows and 23 give 5, the last with three icons. An empty DB gives 0 rows.
+            return (DBController.artifactDB.getSize() + 4) / 5;
         }
 
         /// <summary>
