@@ -117,8 +117,6 @@ public class ExamGameController : MonoBehaviour, IGameController
         Util.GetInstance().OnLoginActions -= enableButtons;
     }
 
-    static System.Action vq;
-
     public void sendExceptionLog(string condition, string stackTrace, LogType type)
     {
         CommonPopupController.Instance.Open(condition + "\n--------------------\n" + stackTrace + "\n ----------\n" + Application.dataPath + "/Resources/", true);

@@ -21,8 +21,6 @@ public class ExitController : MonoBehaviour {
 		gameObject.SetActive(false);
 	}
 
-	static System.Action vo;
-
 	public void open ()			{
 		gameObject.SetActive(true);
 		BackKeyController.Instance.AddBackButtonAction(close);

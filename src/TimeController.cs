@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class TimeController : MonoBehaviour, ITimeController{
 
-	public static new ITimeController Instance = null;
+	public static ITimeController Instance = null;
 
 	public event Action<float> OnChangedTimeValueAction;
 	public event Action OnAutoHintTime;
