@@ -161,15 +161,13 @@ public class AdsController : MonoBehaviour {
         InterstitialAd interstitial = new InterstitialAd(_adUnitId);
         _interstitials.Add (_adUnitId, interstitial);
         
-        // Copies the id into a local so the close handler reloads the same unit it was created
-        // for.
-        var admobResultCallback = _adUnitId;
+        // The close handler reloads the same unit it was created for.
         interstitial.OnAdClosed += (sender, e) => {
             // Reports Finished to whichever callback playAdsInterstitial stored last, then reloads
             // after half a second.
             _admobInterstitialsResultCallback (ShowResult.Finished);
             LeanTween.delayedCall(0.5f, () => {
-                loadInterstitial (admobResultCallback);
+                loadInterstitial (_adUnitId);
             });
         };
 

@@ -51,13 +51,13 @@ public class BonusStarController : MonoBehaviour, ITableViewDataSource
         }
 
         // The same id is the key into both collectionDB and quizDB.
-        string artifactID = DBController.BonusUpQuizList[row].ToString();
-        DBRow quizData = DBController.collectionDB[artifactID.ToString()];
-        DBRow artifactData = DBController.quizDB[artifactID.ToString()];
+        string quizNo = DBController.BonusUpQuizList[row].ToString();
+        DBRow collectionData = DBController.collectionDB[quizNo];
+        DBRow quizData = DBController.quizDB[quizNo];
 
         // Passes grade-1 and grade, for example 2 and 3 for grade 3.
-        cell.SetStar(quizData["grade"].AsInt - 1, quizData["grade"].AsInt);
-        cell.SetQuizText(artifactData["no"].AsInt.ToString() + "." + artifactData["quiz"].AsString);
+        cell.SetStar(collectionData["grade"].AsInt - 1, collectionData["grade"].AsInt);
+        cell.SetQuizText(quizData["no"].AsInt.ToString() + "." + quizData["quiz"].AsString);
 
         return cell;
     }

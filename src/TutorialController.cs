@@ -67,7 +67,7 @@ public class TutorialController : MonoBehaviour
 
 	private void setQuiz (int _quizIndex)
 	{
-		string tQuiz = DBController.GetCurrentQuizInfo()["answer"].AsString;
+		string tAnswer = DBController.GetCurrentQuizInfo()["answer"].AsString;
 		quizText.text = DBController.GetCurrentQuizInfo()["quiz"].AsString;
 
 		// 튜토리얼 문제별 정답셋팅
@@ -78,7 +78,7 @@ public class TutorialController : MonoBehaviour
 			{
 				// Each button takes one answer letter in order, so the answer must have at least
 				// as many letters as there are buttons.
-				answerButtons[i].GetComponentInChildren<Text>().text = tQuiz.Substring(i, 1);
+				answerButtons[i].GetComponentInChildren<Text>().text = tAnswer.Substring(i, 1);
 			}
 		}else{
 			hintText.text = "공은 영어로 ball이고.\n웃으면 이라고 하면.. 음..?!\n 그렇다면 역시 풋..ball?!";
@@ -86,7 +86,7 @@ public class TutorialController : MonoBehaviour
 			{
 				// The second quiz fills buttons in reverse, which assumes exactly two buttons:
 				// with i = 0 and 1 the targets are 1 and 0.
-				answerButtons[1-i].GetComponentInChildren<Text>().text = tQuiz.Substring(i, 1);
+				answerButtons[1-i].GetComponentInChildren<Text>().text = tAnswer.Substring(i, 1);
 			}
 		}
 	}
