@@ -193,7 +193,7 @@ public class DBController
     /// </summary>
     public static string LoadTextFile(string fileName)
     {
-        TextAsset file = Resources.Load<TextAsset>(fileName); ;
+        TextAsset file = Resources.Load<TextAsset>(fileName);
         return file.text;
     }
     

@@ -40,7 +40,7 @@ public class GameInfo
         {           
             // Filler can repeat or match an answer letter, since only answer letters are
             // de-duplicated.
-            answerList.Add(ObstacleString.Substring((int)UnityEngine.Random.Range(0, ObstacleString.Length), 1));
+            answerList.Add(ObstacleString.Substring(UnityEngine.Random.Range(0, ObstacleString.Length), 1));
         }
 
         answerList = answerList.OrderBy(x => UnityEngine.Random.value).ToList(); 

@@ -133,7 +133,7 @@ namespace TaldaRix {
 					if(long.TryParse(AsString, out v))
 						return v;
 				}
-				return (long)this.intValue;
+				return this.intValue;
 			}
 			set {
 				this.intValue = value;

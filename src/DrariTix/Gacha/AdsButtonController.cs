@@ -85,9 +85,7 @@ namespace DrariTix.Gacha
 			System.DateTime nowTime = System.DateTime.Now.ToLocalTime();
 			System.TimeSpan diff = nowTime - new System.DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime();
 
-			var timestamp = (int)diff.TotalSeconds;
-
-			return timestamp;
+			return (int)diff.TotalSeconds;
 		}
 	}
 }

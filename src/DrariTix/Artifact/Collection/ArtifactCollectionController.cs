@@ -41,7 +41,7 @@ namespace DrariTix.Artifact.Collection
         {
             // Five icons per row, rounded up so a last partial row is built too. For example, 25
             // relics give 5 rows and 23 give 5, the last with three icons. An empty DB gives 0 rows.
-            return (DBController.artifactDB.getSize() + 4) / 5;
+            return (DBController.artifactDB.getSize() + ArtifactCollectionCell.ARTIFACT_COUT_OF_CELL - 1) / ArtifactCollectionCell.ARTIFACT_COUT_OF_CELL;
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace DrariTix.Artifact.Collection
                 cell.name = "CellInstance";
                 // Assignment replaces any handler. This runs only for new instances, and reused
                 // cells keep it.
-                cell.OnClickedIcon = new Action<int>(openArtifactView);
+                cell.OnClickedIcon = openArtifactView;
             }
             cell.SetCell(row);
             return cell;
