@@ -1,5 +1,4 @@
 using QuabeNex;
-using System;
 using Tacticsoft;
 using UnityEngine;
 namespace DrariTix.Artifact.Collection
