@@ -19,6 +19,8 @@ namespace Player
 			var image = Img("Image", icon.gameObject);
 			var border = Img("Border", icon.gameObject);
 			var button = Btn("???", icon.gameObject, holder, "OnClickedButton", "button");
+			// Named by its key, not its first label, so that a tap on "???" finds no owned artifact.
+			button.name = "button";
 			Set(holder, "BackImage", back, "Image", image, "BorderImage", border,
 				"NameText", button.GetComponentInChildren<Text>(),
 				"ClassText", Label("Class", icon.gameObject),
