@@ -18,9 +18,7 @@ namespace Player
 			var back = Img("Back", icon.gameObject);
 			var image = Img("Image", icon.gameObject);
 			var border = Img("Border", icon.gameObject);
-			var button = Btn("???", icon.gameObject, holder, "OnClickedButton", "button");
-			// Named by its key, not its first label, so that a tap on "???" finds no owned artifact.
-			button.name = "button";
+			var button = Btn("button", icon.gameObject, holder, "OnClickedButton", "button");
 			Set(holder, "BackImage", back, "Image", image, "BorderImage", border,
 				"NameText", button.GetComponentInChildren<Text>(),
 				"ClassText", Label("Class", icon.gameObject),
